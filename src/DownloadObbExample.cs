@@ -24,7 +24,6 @@ public class DownloadObbExample : MonoBehaviour
 		{
 			Config.STARTUP_SCENE = "MainMenu";
 		}
-        StartCoroutine(GotoNextScene());
 	}
 
     IEnumerator GotoNextScene()

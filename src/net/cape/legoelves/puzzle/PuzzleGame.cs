@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using jump.legoelves.view.gestures;
 using System;
 using cape;
 using net.mivonor;

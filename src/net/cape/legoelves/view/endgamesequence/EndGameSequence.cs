@@ -189,7 +189,7 @@ namespace net.cape.legoelves.view.endgamesequence
 			}
 
 			// Add character to completed list
-			if (!charactersCompletedLevel.Contains(Config.Levels.LEVEL_5.ToString())) {
+			if (!charactersCompletedLevel.Contains(LEVEL.ToString())) {
 				Persistence.Instance().AddValue(Persistence.Keys.COMPLETED_LEVEL, LEVEL.ToString());
 			}
 

@@ -5,7 +5,7 @@ using System.Linq;
 using net.mivonor;
 using net.cape.legoelves.view.charactersheets;
 using net.cape.legoelves.model;
-using net.cape.legoelves.utils.extensionmethods;
+using utils.extensionmethods;
 
 namespace net.cape.legoelves.view.endgamesequence
 {

@@ -20,7 +20,7 @@ namespace net.cape.legoelves.view.establishingshot
     /// <summary>
     /// Static so it can be set before the scene loads; Start reads it to pick the character.
     /// </summary>
-    public static Config.Levels LEVEL = Config.Levels.LVL0;
+    public static Config.Levels LEVEL = Config.Levels.LEVEL_1;
     private EstablishingCharacter _currentCharacter;
 
     private void Start()
@@ -63,7 +63,7 @@ namespace net.cape.legoelves.view.establishingshot
       }
       
       // Only the first level shows the tutorial, and waits 5 s instead of 1 s so it can be read.
-      if (LEVEL == Config.Levels.LVL0)
+      if (LEVEL == Config.Levels.LEVEL_1)
       {
         _tutorialScreen.Show();
         yield return new WaitForSeconds(5f);

@@ -9,8 +9,6 @@ using net.cape.legoelves.view.common;
 using net.cape.legoelves.view;
 using net.cape.legoelves.view.endgamesequence;
 using net.mivonor;
-using GameCharacters;
-using com.ootii.AI.Fuzzy;
 
 namespace net.cape.legoelves.view.hiddenobject
 {
@@ -492,9 +490,9 @@ namespace net.cape.legoelves.view.hiddenobject
 				yield return null;
 			}
 			cameraController.SetEnabled(false);
-			// Waits for the golden brick popup to return to WAITING before the statusbar animates
+			// Waits for the golden brick popup to return to IDLE before the statusbar animates
 			// out and the puzzle loads.
-			while(gbPopup.state != GoldenBrickPopup.PopupState.WAITING){
+			while(gbPopup.state != GoldenBrickPopup.State.IDLE){
 				yield return null;
 			}
 			statusbar.AnimOut();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCharacters;
 
 namespace net.cape.legoelves.view.hiddenobject
 {
