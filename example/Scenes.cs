@@ -68,11 +68,14 @@ namespace Example
 
             GameObject options = Build.Obj("OptionsPopup", root);
             OptionsPopup popup = Build.Add<OptionsPopup>(options);
-            Build.Set(popup, "_openButton", Button<UIEventTrigger>("OptionsButton", options, 450, 320, 80, 80));
+            UIEventTrigger open = Button<UIEventTrigger>("OptionsButton", options, 450, 320, 80, 80);
+            Build.Set(popup, "_openButton", open);
             GameObject panel = Build.Widget<UISprite>("OptionsPanel", options, 0, 0, 500, 300).gameObject;
             Build.Set(popup, "_panel", panel);
-            Build.Set(popup, "_musicSwitch", Button<UIEventTrigger>("MusicSwitch", panel, -100, 0, 150, 80));
-            Build.Set(popup, "_effectsSwitch", Button<UIEventTrigger>("EffectsSwitch", panel, 100, 0, 150, 80));
+            UIEventTrigger music = Button<UIEventTrigger>("MusicSwitch", panel, -100, 0, 150, 80);
+            UIEventTrigger effects = Button<UIEventTrigger>("EffectsSwitch", panel, 100, 0, 150, 80);
+            Build.Set(popup, "_musicSwitch", music);
+            Build.Set(popup, "_effectsSwitch", effects);
 
             SceneTransition transition = Build.Add<SceneTransition>(Build.Obj("SceneTransition", root));
             Build.Set(transition, "_cover", Build.Widget<UITexture>("Cover", transition.gameObject, 0, 0, 1024, 768));
@@ -89,6 +92,9 @@ namespace Example
                 sounds.audioClips.Add(Build.Clip(name, name.StartsWith("music_") ? 30f : 1f));
                 sounds.audioCategory.Add(name.StartsWith("music_") ? "music" : "effect");
             }
+            // NGUI's play-sound component clicks the options buttons.
+            foreach (UIEventTrigger button in new[] { open, music, effects })
+                button.gameObject.AddComponent<UIPlaySoundManagerSound>().audioClip = sounds.audioClips[System.Array.IndexOf(SoundNames, "fx_button_short")];
         }
 
         static void BuildMainMenu()

@@ -21,16 +21,17 @@ public class SoundTouchAnalyticsTests : GameTest
     [Fact] // Job 17
     public void SoundsComeFromTheSceneContainerPlayLoopStopAndFollowTheirCategory()
     {
+        Open("Map");
+        Tap("OptionsButton", 0f); // NGUI's play-sound component on the button
+        Assert.True(Sound.IsPlaying("fx_button_short"));
         Application.LoadLevel("tmpSoundTest1");
         Host.Tick();
-        SoundButton("Beep", "test_beep");
         VolumeController.instance.SetCategoryVolume("music", 0.5f);
-        Tap("Beep", 0f);
-        AudioSource loop = Sound.PlaySound("test_loop", true);
-        Assert.True(Sound.IsPlaying("test_beep"));
+        AudioSource beep = Sound.PlaySound("test_beep"), loop = Sound.PlaySound("test_loop", true);
         Assert.Equal(0.5f, loop.volume);
         Host.Run(3f);
         Assert.False(Sound.IsPlaying("test_beep"));
+        Assert.True(beep == null); // finished and cleaned up
         Assert.True(Sound.IsPlaying("test_loop"));
         Sound.StopSound("test_loop");
         Assert.False(Sound.IsPlaying());

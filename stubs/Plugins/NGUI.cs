@@ -25,10 +25,7 @@ public class UILabel : UIWidget
     public Color effectColor = Color.black;
 }
 
-public class UISprite : UIWidget
-{
-    public string spriteName;
-}
+public class UISprite : UIWidget { }
 
 public class UITexture : UIWidget
 {

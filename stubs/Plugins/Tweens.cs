@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
     public enum Style { Once, Loop, PingPong }
 
     public Method method = Method.Linear;
@@ -84,20 +84,30 @@ public abstract class UITweener : MonoBehaviour
             case Method.EaseIn: return f * f;
             case Method.EaseOut: return 1f - (1f - f) * (1f - f);
             case Method.EaseInOut: return f * f * (3f - 2f * f);
-            case Method.BounceIn: return 1f - Bounce(1f - f);
-            case Method.BounceOut: return Bounce(f);
         }
         return f;
     }
 
-    // A ball dropped onto the end value: three shrinking bounces.
-    static float Bounce(float f)
+    Color mStored = Color.white; // the colour when there is neither a widget nor a renderer
+
+    // The colour of the UIWidget on the GameObject, else of its renderer's material (TweenAlpha, TweenColor).
+    protected Color targetColor
     {
-        if (f < 1f / 2.75f) return 7.5625f * f * f;
-        if (f < 2f / 2.75f) { f -= 1.5f / 2.75f; return 7.5625f * f * f + 0.75f; }
-        if (f < 2.5f / 2.75f) { f -= 2.25f / 2.75f; return 7.5625f * f * f + 0.9375f; }
-        f -= 2.625f / 2.75f;
-        return 7.5625f * f * f + 0.984375f;
+        get
+        {
+            UIWidget w = GetComponent<UIWidget>();
+            if (w != null) return w.color;
+            Renderer r = renderer;
+            return r != null ? r.material.color : mStored;
+        }
+        set
+        {
+            UIWidget w = GetComponent<UIWidget>();
+            Renderer r = renderer;
+            if (w != null) w.color = value;
+            else if (r != null) r.material.color = value;
+            else mStored = value;
+        }
     }
 }
 
@@ -106,33 +116,10 @@ public class TweenAlpha : UITweener
 {
     public float from = 1f;
     public float to = 1f;
-    float mStored = 1f; // used when there is neither a widget nor a renderer
-
-    public float value
+    float value
     {
-        get
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null) return w.alpha;
-            Renderer r = renderer;
-            if (r != null) return r.material.color.a;
-            return mStored;
-        }
-        set
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null) { w.alpha = value; return; }
-            Renderer r = renderer;
-            if (r != null)
-            {
-                Material m = r.material;
-                Color c = m.color;
-                c.a = value;
-                m.color = c;
-                return;
-            }
-            mStored = value;
-        }
+        get { return targetColor.a; }
+        set { Color c = targetColor; c.a = value; targetColor = c; }
     }
 
     protected override void SetStartToCurrentValue() { from = value; }
@@ -202,26 +189,10 @@ public class TweenColor : UITweener
 {
     public Color from = Color.white;
     public Color to = Color.white;
-    Color mStored = Color.white; // used when there is neither a widget nor a renderer
-
-    public Color value
+    Color value
     {
-        get
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null) return w.color;
-            Renderer r = renderer;
-            if (r != null) return r.material.color;
-            return mStored;
-        }
-        set
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null) { w.color = value; return; }
-            Renderer r = renderer;
-            if (r != null) { r.material.color = value; return; }
-            mStored = value;
-        }
+        get { return targetColor; }
+        set { targetColor = value; }
     }
 
     protected override void SetStartToCurrentValue() { from = value; }

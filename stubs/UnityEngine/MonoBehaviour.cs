@@ -46,7 +46,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in routines.ToArray()) if (ReferenceEquals(c.owner, this) && c.method == methodName) Stop(c);
         }
-        public void StopAllCoroutines() { StopAll(this); }
 
         public void Invoke(string methodName, float time)
         {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using net.mivonor;
 using net.cape.legoelves.model;
 using net.cape.legoelves.view.establishingshot;
 
@@ -31,7 +30,6 @@ namespace net.cape.legoelves.view.map {
 				if (!open) continue;
 
 				_levelButtons[i].OnTouchDown += t => {
-					SoundManager.instance.PlaySound("fx_button_short");
 					// Set before the scene change, as EstablishingShot reads it in Start.
 					EstablishingShot.LEVEL = level;
 					Main.Instance.GotoScene("EstablishingShot");

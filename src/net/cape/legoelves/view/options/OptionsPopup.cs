@@ -31,7 +31,6 @@ namespace net.cape.legoelves.view.options {
 		}
 
 		private void OnOpenButtonReleased() {
-			SoundManager.instance.PlaySound("fx_button_short");
 			bool open = !_panel.activeSelf;
 			_panel.SetActive(open);
 
