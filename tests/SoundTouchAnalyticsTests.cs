@@ -192,7 +192,7 @@ public class SoundTouchAnalyticsTests : GameTest
         STFAnalytics.EndSession();
         Assert.False(STFAnalytics.SessionStarted());
         Assert.Equal(new[] { "Flurry onStartSession: KEY, False, False", "Flurry logEvent: LevelStarted LEVEL_2, False",
-            "Flurry logEvent: Opened, False", "Flurry onEndSession: " }, Host.Log.Where(l => l.StartsWith("Flurry")));
+            "Flurry logEvent: Opened, False", "Flurry onEndSession" }, Host.Log.Where(l => l.StartsWith("Flurry")));
     }
 
     [Fact]

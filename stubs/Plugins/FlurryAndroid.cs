@@ -10,7 +10,7 @@ public static class FlurryAndroid
 
     public static void onEndSession()
     {
-        Debug.Log("Flurry onEndSession: ");
+        Debug.Log("Flurry onEndSession");
     }
 
     public static void logEvent(string eventId, bool timed)
