@@ -13,7 +13,6 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -26,9 +25,7 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -58,7 +55,6 @@ namespace UnityEngine
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -122,39 +118,6 @@ namespace UnityEngine
         }
 
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
-        // The inverse of Euler: angles in [0, 360).
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float r02 = 2f * (x * z + w * y), r22 = 1f - 2f * (x * x + y * y);
-                float r12 = 2f * (y * z - w * x);
-                float r10 = 2f * (x * y + w * z), r11 = 1f - 2f * (x * x + z * z);
-                float r00 = 1f - 2f * (y * y + z * z), r20 = 2f * (x * z - w * y);
-                float sx = Mathf.Clamp(-r12, -1f, 1f);
-                float ax = (float)Math.Asin(sx), ay, az;
-                if (Math.Abs(sx) < 0.99999f)
-                {
-                    ay = (float)Math.Atan2(r02, r22);
-                    az = (float)Math.Atan2(r10, r11);
-                }
-                else
-                {
-                    ay = (float)Math.Atan2(-r20, r00);
-                    az = 0f;
-                }
-                return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float Wrap(float a)
-        {
-            a %= 360f;
-            if (a < 0f) a += 360f;
-            return a >= 360f ? 0f : a;
-        }
 
         public static Quaternion Inverse(Quaternion q)
         {
@@ -264,7 +227,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
         public const float Epsilon = 1.401298E-45f;
 
         public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
@@ -287,16 +249,6 @@ namespace UnityEngine
         public static bool Approximately(float a, float b)
         {
             return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
-
-        // t wrapped into [0, length).
-        public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-
-        // t bounced between 0 and length.
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
         }
 
         internal static string F1(float f) { return f.ToString("F1", CultureInfo.InvariantCulture); }
@@ -346,8 +298,6 @@ namespace UnityEngine
             _distance = -Vector3.Dot(_normal, inPoint);
         }
 
-        public Vector3 normal { get { return _normal; } }
-        public float distance { get { return _distance; } }
 
         // enter = distance along the ray to the plane (negative when behind; 0 when parallel);
         // true only for a hit in front of the origin.

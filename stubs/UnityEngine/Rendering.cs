@@ -63,7 +63,6 @@ namespace UnityEngine
         public void SetColor(string prop, Color c) { colors[prop] = c; }
         public Color GetColor(string prop) { Color c; return colors.TryGetValue(prop, out c) ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetFloat(string prop, float f) { floats[prop] = f; }
-        public float GetFloat(string prop) { float f; return floats.TryGetValue(prop, out f) ? f : 0f; }
         public void SetTexture(string prop, Texture t) { textures[prop] = t; }
         public Texture GetTexture(string prop) { Texture t; return textures.TryGetValue(prop, out t) ? t : null; }
         public void SetTextureOffset(string prop, Vector2 o) { offsets[prop] = o; }

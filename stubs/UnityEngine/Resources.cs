@@ -71,8 +71,6 @@ namespace UnityEngine
             pixels[y * width + x] = color;
         }
 
-        public void Apply() { }
-
         internal override Object Clone()
         {
             Texture2D t = (Texture2D)base.Clone();

@@ -27,11 +27,9 @@ namespace UnityEngine
             set { _rotation = (object)_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
         public Vector3 lossyScale { get { return (object)_parent == null ? _scale : Vector3.Scale(_parent.lossyScale, _scale); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
