@@ -15,7 +15,9 @@ namespace Example
         {
             Host.Reset();
             Scenes.RegisterAll();
-            Application.LoadLevel("ObbLoader");
+            // A scene name as argument starts there, as the editor plays the open scene (the sound test's).
+            Application.LoadLevel(args.Length > 0 ? args[0] : "ObbLoader");
+            Host.Tick();
 
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -28,6 +30,7 @@ namespace Example
         {
             string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) return;
+            string scene = Application.loadedLevelName;
 
             if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
             {
@@ -46,6 +49,7 @@ namespace Example
             {
                 Console.WriteLine("Unknown command: " + line.Trim());
             }
+            if (Application.loadedLevelName != scene) Console.WriteLine("(scene " + Application.loadedLevelName + ")");
         }
 
         // Presses and releases the pointer on the target, a frame each.
