@@ -109,9 +109,9 @@ namespace Example
                 Build.Obj("Golden" + g, arena, p.x, p.y, p.z);
             }
 
-            GameObject particles = Host.MakePrefab(() => Particles("ItemFoundParticles"));
-            Camera trailCam = TrailCamera("TrailCamera", 40000);
-            MouseTrail trail = MakeMouseTrail(trailCam, true);
+            GameObject particles = Build.ParticlePrefab("ItemFoundParticles");
+            Camera trailCam = Build.TrailCamera("TrailCamera", 40000);
+            MouseTrail trail = Build.MouseTrail(trailCam, true);
 
             GameObject ui = Build.UiRoot("UIRoot_Level", 10000);
 
@@ -145,7 +145,7 @@ namespace Example
             for (int i = 0; i < 5; i++)
             {
                 int n = i;
-                allFound.Add(Host.MakePrefab(() => Particles("AllFoundParticles" + n)));
+                allFound.Add(Build.ParticlePrefab("AllFoundParticles" + n));
             }
             Build.Set(gb, "allFoundParticles", allFound);
 
@@ -165,7 +165,7 @@ namespace Example
             HiddenObjectHint hint = Build.Add<HiddenObjectHint>(Build.Obj("HintManager"));
             hint.trailCamera = trailCam;
             Build.Set(hint, "mouseTrail", trail);
-            GameObject effect = Host.MakePrefab(() => Particles("GestureEffect"));
+            GameObject effect = Build.ParticlePrefab("GestureEffect");
             Build.Set(hint, "hintPrefab", Host.MakePrefab(() => Gesture("HintGesture", 40000, effect)));
 
             TouchManager touch = Build.Add<TouchManager>(Build.Obj("TouchManager"));
@@ -196,16 +196,15 @@ namespace Example
         // "Puzzles", loaded additively over the level: the puzzle UI, its touch manager, the gesture prefabs.
         static void BuildPuzzles()
         {
-            GameObject ui = Build.UiRoot("UIRoot_Puzzles", 30000);
-            ui.GetComponentInChildren<Camera>().depth = 5;  // over the level's UI
-            Camera uiCam = ui.transform.FindChild("UICamera").camera;
-            Camera trailCam = TrailCamera("PuzzleTrailCamera", 50000);
-            GameObject effect = Host.MakePrefab(() => Particles("GestureEffect"));
+            GameObject ui = Build.UiRoot("UIRoot_Puzzles", 30000, 5);  // over the level's UI
+            Camera uiCam = Build.UiCamera(ui);
+            Camera trailCam = Build.TrailCamera("PuzzleTrailCamera", 50000);
+            GameObject effect = Build.ParticlePrefab("GestureEffect");
 
             PuzzleGame game = Build.Add<PuzzleGame>(Build.Obj("PuzzleGame", ui));
             UISprite button = Build.Widget<UISprite>("SolutionButton", ui, 380, -320, 160, 80, true);
             Build.Set(game, "_solutionButton", Build.Add<UIEventTrigger>(button.gameObject));
-            Build.Set(game, "mouseTrail", MakeMouseTrail(trailCam, false));
+            Build.Set(game, "mouseTrail", Build.MouseTrail(trailCam, false));
             Build.Set(game, "background", Build.Widget<UISprite>("Background", ui, 0, 0, 1024, 768));
             foreach (string element in new[] { "air", "earth", "fire", "water", "skyra" })
             {
@@ -247,12 +246,12 @@ namespace Example
         static void BuildGameEndSequence()
         {
             GameObject ui = Build.UiRoot("UIRoot_GameEndSequence", 10000);
-            Camera uiCam = ui.transform.FindChild("UICamera").camera;
-            Camera trailCam = TrailCamera("TrailCamera", 40000);
+            Camera uiCam = Build.UiCamera(ui);
+            Camera trailCam = Build.TrailCamera("TrailCamera", 40000);
 
             EndGameSequence seq = Build.Add<EndGameSequence>(Build.Obj("EndGameSequence", ui));
             seq.trailCamera = trailCam;
-            seq.mouseTrail = MakeMouseTrail(trailCam, false);
+            seq.mouseTrail = Build.MouseTrail(trailCam, false);
             seq.bgImage1 = Build.Widget<UITexture>("BgImage1", ui, 0, 0, 1024, 768);
             seq.bgImage2 = Build.Widget<UITexture>("BgImage2", ui, 0, 0, 1024, 768);
 
@@ -266,7 +265,7 @@ namespace Example
             for (int i = 0; i < 5; i++)
             {
                 int n = i;
-                ps.Add(Host.MakePrefab(() => Particles("StatParticles" + n)).GetComponent<ParticleSystem>());
+                ps.Add(Build.ParticlePrefab("StatParticles" + n).GetComponent<ParticleSystem>());
             }
             Build.Set(screen, "_particleSystems", ps);
 
@@ -319,37 +318,6 @@ namespace Example
                 Build.Widget<UILabel>("Label", indicator, 0, 0, 60, 30);
             }
             return container;
-        }
-
-        // An orthographic camera (size 5) of its own at (x, 0, -10), for trails and gestures.
-        static Camera TrailCamera(string name, float x)
-        {
-            Camera cam = Build.Add<Camera>(Build.Obj(name, null, x, 0, -10));
-            cam.orthographic = true;
-            cam.orthographicSize = 5;
-            return cam;
-        }
-
-        static MouseTrail MakeMouseTrail(Camera trailCam, bool drawTrail)
-        {
-            MouseTrail trail = Build.Add<MouseTrail>(Build.Obj("MouseTrail", null, trailCam.transform.position.x, 0, 0));
-            Build.Set(trail, "trailCamera", trailCam);
-            trail.DrawTrail = drawTrail;
-            trail.trailTypes = new TrailTypes {
-                FireTrail = Host.MakePrefab(() => Particles("FireTrail")),
-                WaterTrail = Host.MakePrefab(() => Particles("WaterTrail")),
-                FriendshipTrail = Host.MakePrefab(() => Particles("FriendshipTrail")),
-                NatureTrail = Host.MakePrefab(() => Particles("NatureTrail")),
-                WindTrail = Host.MakePrefab(() => Particles("WindTrail")),
-            };
-            return trail;
-        }
-
-        static GameObject Particles(string name)
-        {
-            GameObject go = new GameObject(name);
-            Build.Add<ParticleSystem>(go).duration = 1f;
-            return go;
         }
 
         // A gesture (MotionMinigame) centred at (x, 0, 0), in view of a trail camera at (x, 0, -10): five points on a

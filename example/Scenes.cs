@@ -38,15 +38,10 @@ namespace Example
             LevelScenes.Register();
         }
 
-        static Camera UiCamera(GameObject root)
-        {
-            return root.transform.FindChild("UICamera").GetComponent<Camera>();
-        }
-
         static TouchManager Touches(GameObject root)
         {
             TouchManager tm = Build.Add<TouchManager>(Build.Obj("TouchManager", root));
-            Build.Set(tm, "_overrideMainCamera", UiCamera(root));
+            Build.Set(tm, "_overrideMainCamera", Build.UiCamera(root));
             return tm;
         }
 
@@ -63,8 +58,7 @@ namespace Example
         // Loaded additively by SceneBase.Awake when no Main exists: Main, its options popup and transition cover, and the sounds.
         static void BuildLoader()
         {
-            GameObject root = Build.UiRoot("UIRoot_Loader", 20000);
-            root.GetComponentInChildren<Camera>().depth = 10;  // drawn over every scene's UI
+            GameObject root = Build.UiRoot("UIRoot_Loader", 20000, 10);  // over every scene's UI
 
             GameObject options = Build.Obj("OptionsPopup", root);
             OptionsPopup popup = Build.Add<OptionsPopup>(options);
@@ -150,20 +144,12 @@ namespace Example
             CharacterSheets sheets = Build.Add<CharacterSheets>(Build.Obj("CharacterSheets", root));
 
             // The magic trail: its camera at its own x offset, and one prefab per trail type.
-            GameObject trailCamGo = Build.Obj("TrailCamera", null, 40000, 0, -100);
-            Camera trailCam = Build.Add<Camera>(trailCamGo);
-            trailCam.orthographic = true;
-            trailCam.orthographicSize = 384;
-            MouseTrail trail = Build.Add<MouseTrail>(Build.Obj("MouseTrail"));
-            Build.Set(trail, "trailCamera", trailCam);
-            trail.trailTypes = new TrailTypes {
-                FireTrail = ParticlePrefab("FireTrail"), WaterTrail = ParticlePrefab("WaterTrail"),
-                FriendshipTrail = ParticlePrefab("FriendshipTrail"), NatureTrail = ParticlePrefab("NatureTrail"),
-                WindTrail = ParticlePrefab("WindTrail"),
-            };
+            Camera trailCam = Build.TrailCamera("TrailCamera", 40000);
+            trailCam.orthographicSize = 384;  // world units are pixels, as the path speed is
+            MouseTrail trail = Build.MouseTrail(trailCam, true);
             Build.Set(sheets, "_trailController", trail);
             Build.Set(sheets, "_trailCamera", trailCam);
-            Build.Set(sheets, "_uiCamera", UiCamera(root).GetComponent<UICamera>());
+            Build.Set(sheets, "_uiCamera", Build.UiCamera(root).GetComponent<UICamera>());
 
             ObjectToSecretMap secrets = new ObjectToSecretMap();
             MouseTrail.Trails[] trailTypes = { MouseTrail.Trails.Nature, MouseTrail.Trails.Fire, MouseTrail.Trails.Friendship, MouseTrail.Trails.Wind, MouseTrail.Trails.Water };
@@ -187,7 +173,7 @@ namespace Example
                 Build.Set(character, "_symbol", Build.Widget<UISprite>("Symbol", charGo, -400, 250, 100, 100));
                 Build.Set(character, "_magicPath", new GameObject[] {
                     Build.Obj("MagicPath0", charGo, -400, 100), Build.Obj("MagicPath1", charGo, 0, 200), Build.Obj("MagicPath2", charGo, 400, 100) });
-                Build.Set(character, "_magicEffect", ParticlePrefab("MagicEffect"));
+                Build.Set(character, "_magicEffect", Build.ParticlePrefab("MagicEffect"));
                 Build.Set(character, "_trailType", trailTypes[i]);
                 Build.Set(character, "_magicTrailSpeed", 400f);
                 characters.Add(character);
@@ -214,11 +200,6 @@ namespace Example
             Build.Set(sheets, "_ambientParticles", Build.Add<ParticleSystem>(Build.Obj("AmbientParticles", root)));
             Build.Set(sheets, "_continueButton", Button<Touchable>("Continue", root, 400, -300, 150, 80));
             Build.Set(sheets, "_touchHandler", Touches(root));
-        }
-
-        static GameObject ParticlePrefab(string name)
-        {
-            return Host.MakePrefab(() => { GameObject go = new GameObject(name); go.AddComponent<ParticleSystem>(); return go; });
         }
 
         static void BuildEstablishingShot()

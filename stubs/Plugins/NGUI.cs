@@ -43,11 +43,6 @@ public class UIButton : MonoBehaviour
             Collider c = collider;
             return c == null || c.enabled;
         }
-        set
-        {
-            Collider c = collider;
-            if (c != null) c.enabled = value;
-        }
     }
 }
 
@@ -75,10 +70,8 @@ public class UICamera : MonoBehaviour
 
     void Update()
     {
-        Camera cam = camera;
-        if (cam == null) return;
-        // Only the top-most UI camera (highest depth) with something under the pointer gets the events, as in NGUI.
-        GameObject over = Top() == this ? Pick(cam) : null;
+        if (camera == null) return;
+        GameObject over = Over();
 
         if (over != mHover)
         {
@@ -105,12 +98,18 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    static UICamera Top()
+    // What is under the pointer for this camera: only the top-most UI camera (highest depth) with something
+    // there gets the events, as in NGUI.
+    GameObject Over()
     {
         UICamera top = null;
+        GameObject over = null;
         foreach (UICamera u in FindObjectsOfType<UICamera>())
-            if (u.camera != null && u.Pick(u.camera) != null && (top == null || u.camera.depth > top.camera.depth)) top = u;
-        return top;
+        {
+            GameObject hit = u.camera != null ? u.Pick(u.camera) : null;
+            if (hit != null && (top == null || u.camera.depth > top.camera.depth)) { top = u; over = hit; }
+        }
+        return top == this ? over : null;
     }
 
     GameObject Pick(Camera cam)

@@ -26,8 +26,6 @@ namespace UnityEngine
             Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public int length { get { return keys.Length; } }
-
         // Straight line: both tangents are the slope.
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
@@ -102,7 +100,6 @@ namespace UnityEngine
         public string name;
         public AnimationClip clip;
         public float time;
-        public float speed = 1f;
         public bool enabled;
 
         public float length { get { return clip != null ? clip.length : 0f; } }
@@ -140,12 +137,6 @@ namespace UnityEngine
             return true;
         }
 
-        // Plays the first clip added.
-        public bool Play()
-        {
-            return states.Count > 0 && Play(states[0].name);
-        }
-
         // Applies every enabled state's curves at its time (no time passes here).
         public void Sample()
         {
@@ -154,7 +145,7 @@ namespace UnityEngine
                 if (!s.enabled || s.clip == null) continue;
                 foreach (AnimationClip.Binding b in s.clip.bindings)
                 {
-                    Transform target = FindPath(transform, b.path);
+                    Transform target = b.path.Length == 0 ? transform : transform.FindChild(b.path);
                     if (target == null) continue;
                     Vector3 p = target.localPosition;
                     float v = b.curve.Evaluate(s.time);
@@ -162,22 +153,6 @@ namespace UnityEngine
                     target.localPosition = p;
                 }
             }
-        }
-
-        // "" is the root itself; "a/b" walks down the children by name.
-        static Transform FindPath(Transform root, string path)
-        {
-            Transform t = root;
-            if (path.Length == 0) return t;
-            foreach (string part in path.Split('/'))
-            {
-                Transform next = null;
-                for (int i = 0; i < t.childCount && next == null; i++)
-                    if (t.GetChild(i).name == part) next = t.GetChild(i);
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): Camera, an orthographic projection from its transform, orthographicSize and the screen's aspect. Written for this game's calls; no renderer.
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -36,33 +36,20 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 screen)
         {
-            return new Ray(ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f)), transform.rotation * Vector3.forward);
+            return new Ray(ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f)), transform.forward);
         }
 
         // Enabled cameras on active objects.
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                    if (c != null && c.enabled && c.gameObject.activeInHierarchy) list.Add(c);
-                return list.ToArray();
-            }
-        }
+        public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
 
         // The camera tagged "MainCamera", else the first camera, else null.
-        public static Camera main
+        public static Camera mainCamera
         {
             get
             {
                 Camera[] all = allCameras;
-                foreach (Camera c in all)
-                    if (c.gameObject.tag == "MainCamera") return c;
-                return all.Length > 0 ? all[0] : null;
+                return all.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
-
-        public static Camera mainCamera { get { return main; } }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): ParticleSystem, which keeps its settings and play state; nothing is drawn. Written for this game's calls; no renderer.
+// Stand-in for Unity's engine (UnityEngine): ParticleSystem, which keeps its settings; nothing is drawn. Written for this game's calls; no renderer.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -8,11 +8,8 @@ namespace UnityEngine
         public float emissionRate = 10f;
         public uint randomSeed;
 
-        bool playing;
-
-        public bool isPlaying { get { return playing; } }
-
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
+        // Nothing to emit: playing and stopping have no effect here.
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
-
         Material _material;
 
         // Each renderer has its own material: made on first read, and copied on read if another renderer

@@ -29,7 +29,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return (object)_parent == null ? _scale : Vector3.Scale(_parent.lossyScale, _scale); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -45,8 +44,8 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
         // Setting the parent keeps the world position, rotation and scale.
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        internal void SetParent(Transform p, bool keepWorld)
+        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        void SetParent(Transform p)
         {
             if (ReferenceEquals(p, _parent)) return;
             Vector3 pos = position, scale = lossyScale;
@@ -55,13 +54,10 @@ namespace UnityEngine
             if ((object)_parent != null) _parent.children.Remove(this);
             _parent = p;
             if ((object)p != null) p.children.Add(this);
-            if (keepWorld)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = (object)p == null ? Vector3.one : p.lossyScale;
-                _scale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = (object)p == null ? Vector3.one : p.lossyScale;
+            _scale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             if (was != gameObject.activeInHierarchy) Host.ActiveChanged(gameObject, !was);
         }
 
