@@ -198,7 +198,7 @@ public class MotionMinigame : MonoBehaviour
             if (isHelping)
             {
                 Frame.renderer.material.color = Color.Lerp(new Color(1f, 1f, 1f, 0f), new Color(1f, 1f, 1f, 0.75f), 
-					Mathf.Clamp01((Time.time - lastHitTime + 1f) / 1f));
+					Mathf.Clamp01((Time.time - lastHitTime) / 1f));
             }
             else
             {

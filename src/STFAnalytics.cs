@@ -10,12 +10,14 @@ public class STFAnalytics
     public static string GetSessionID{ get{ return sessionID; } }
 
     /// <summary>
-    /// This overload does not set hasSession or sessionID. The log prints the previously stored id.
+    /// This overload starts the session with the Android id and stores it.
     /// </summary>
     public static void StartSession(string _sessionIDAndroid, string _sessionIDiPhone, string _sessionIDiPad)
     {
+        sessionID = _sessionIDAndroid;
         FlurryAndroid.onStartSession(_sessionIDAndroid, false, false);			
 		Debug.Log("STFflurry start ANDROID session with id " + sessionID);
+        hasSession = true;
     }
 	
 	/// <summary>
@@ -51,8 +53,7 @@ public class STFAnalytics
     }
 
     /// <summary>
-    /// A pause ends an open session. If no session is open, one is reopened with the stored id, but
-    /// hasSession stays false.
+    /// A pause ends an open session. If no session is open, one is reopened with the stored id.
     /// </summary>
     public static void OnAppPause()
     {
@@ -63,6 +64,7 @@ public class STFAnalytics
         else
         {
             FlurryAndroid.onStartSession(sessionID, false, false);
+            hasSession = true;
         }
     }
 

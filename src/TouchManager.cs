@@ -100,7 +100,7 @@ public class TouchManager : MonoBehaviour
 						bool isNewTouch = false;
 					
 						// A Touchable already holding TouchData gets OnUpdated, not OnPressed, and
-						// its data moves to this finger.
+						// its data, already listed, moves to this finger.
 						if( touchTarget.TouchData == null )
 						{
 							td = new TouchData();
@@ -127,9 +127,8 @@ public class TouchManager : MonoBehaviour
 						else
 						{
 							touchTarget.OnPressed( td );	
+							_touches.Add( td );
 						}
-						
-						_touches.Add( td );
 					}
 					
 				}

@@ -37,6 +37,7 @@ public class EndAndCharacterTests : GameTest
         Assert.Equal("2 / 10", Text("GoldenBricksLabel"));
         Assert.Equal("1 / 5", Text("SecretsLabel"));
         Assert.True(Go("CharacterImages").transform.FindChild("Naida").FindChild("UnlockedIndicator").gameObject.activeSelf);
+        Assert.Equal(1f, Field<UIWidget>(Find<LevelCompletedScreen>(), "_charButtonContainer").alpha); // faded in with the other buttons
         Tap("Replay", 2f);
         Assert.Equal("Level_1", Application.loadedLevelName);
     }

@@ -80,6 +80,7 @@ public class SoundTouchAnalyticsTests : GameTest
         Sound.volume = 0.5f;
         Assert.Equal(0.2f, song.volume, 4);
         Assert.Equal(0.5f, click.volume, 4);
+        Assert.Equal(0.2f, Sound.PlaySound("song").volume, 4); // a sound started under a lowered master volume
         vc.SetCategoryVolume("music", 0f);
         Assert.Equal(0f, song.volume);
         vc.SetSoundCategories("song", new List<string> { "menu" });
@@ -159,6 +160,17 @@ public class SoundTouchAnalyticsTests : GameTest
         Host.Tick();
         Assert.Equal(new[] { "down Front", "up Front" }, log);
         Assert.Null(front.TouchData);
+
+        // Touches (as on a device): a second finger on the held touchable takes its data over, and one release ends it once.
+        typeof(Utils).GetField("REMOTETESTING", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+        Touch Finger(int id, TouchPhase phase) { return new Touch { fingerId = id, position = new Vector2(512, 384), phase = phase }; }
+        Host.SetTouches(Finger(0, TouchPhase.Began));
+        Host.Tick();
+        Host.SetTouches(Finger(0, TouchPhase.Stationary), Finger(1, TouchPhase.Began));
+        Host.Tick();
+        Host.SetTouches(Finger(0, TouchPhase.Stationary), Finger(1, TouchPhase.Ended));
+        Host.Tick();
+        Assert.Equal(new[] { "down Front", "up Front", "down Front", "up Front" }, log);
     }
 
     [Fact]
@@ -203,10 +215,10 @@ public class SoundTouchAnalyticsTests : GameTest
         Assert.Equal(1, LogCount("Flurry onStartSession: KEY"));
         STFAnalytics.OnAppPause();
         Assert.False(STFAnalytics.SessionStarted());
-        STFAnalytics.OnAppPause(); // reopens with the stored id, without marking the session open
+        STFAnalytics.OnAppPause(); // reopens with the stored id
         Assert.Equal(2, LogCount("Flurry onStartSession: KEY"));
-        Assert.False(STFAnalytics.SessionStarted());
-        STFAnalytics.StartSession("KEY");
-        Assert.Equal(3, LogCount("Flurry onStartSession: KEY"));
+        Assert.True(STFAnalytics.SessionStarted());
+        STFAnalytics.OnAppPause();
+        Assert.Equal(2, LogCount("Flurry onEndSession"));
     }
 }

@@ -65,6 +65,12 @@ public class StartupAndScenesTests : GameTest
         Host.Run(1.5f);
         Assert.True(menu == null && Find<MainMenu>() != null);
         Assert.Equal(new[] { "IntroCutScene", "Map", "MainMenu", "MainMenu" }, main.NavigationHistory);
+        Application.LoadLevelAdditive("Loader"); // the start scene once more: its Main goes, the first stays
+        Host.Run(2f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Main>());
+        Assert.Same(main, Main.Instance);
+        Assert.Equal(1, LogCount("Flurry onStartSession"));
+        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
     [Fact] // Job 3

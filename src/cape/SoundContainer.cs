@@ -49,6 +49,10 @@ namespace cape
 		
 		public void OnDestroy()
 		{
+			// Only clips this container registered are removed.
+			if (!init)
+				return;
+
 			for (int i = 0; i < audioClips.Count; i++)
 			{
 				SoundManager.instance.RemoveAudioClip(audioClips[i]);

@@ -88,7 +88,8 @@ namespace UnityEngine
         static void RunStarts()
         {
             foreach (MonoBehaviour mb in Behaviours())
-                if (Live(mb) && !mb.started && mb.enabled)
+                // One destroyed before its first frame (in Awake, say) never starts.
+                if (Live(mb) && !mb.started && mb.enabled && !toDestroy.Contains(mb) && !toDestroy.Contains(mb.gameObject))
                 {
                     mb.started = true;
                     if (Send(mb, "Start", null) is IEnumerator e) mb.StartCoroutine(e);

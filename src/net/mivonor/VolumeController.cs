@@ -101,8 +101,8 @@ namespace net.mivonor {
 
         private void HandleSoundStarted(AudioSource audioSource)
         {
-            // Category volume only, without the master volume, unlike UpdateCategoryVolume.
-            audioSource.volume = GetSoundVolume(audioSource.clip.name);
+            // Category volume times the master volume, as UpdateCategoryVolume sets it.
+            audioSource.volume = GetSoundVolume(audioSource.clip.name) * soundManager.volume;
         }
 
         private void UpdateAllVolume()

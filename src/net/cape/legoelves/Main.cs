@@ -37,8 +37,8 @@ namespace net.cape.legoelves
 		private SceneTransition _sceneTransition;
 
 		/// <summary>
-		/// Stays true for the whole of SceneShift. GotoScene calls made in the meantime are
-		/// dropped, not queued.
+		/// Stays true for the whole of SceneShift. GotoScene and ReloadScene calls made in the
+		/// meantime are dropped, not queued.
 		/// </summary>
 		bool _isChangingScene = false;
 
@@ -63,6 +63,10 @@ namespace net.cape.legoelves
 		void Awake() {
 			if (_instance == null) {
 				_instance = this; // This will be the first instance of the game
+			} else if (_instance != this) {
+				// A reloaded start scene brings a second Main; the first one stays in charge.
+				Destroy(gameObject);
+				return;
 			}
 			
 			Debug.Log(" ### Running Architecture: "+IntPtr.Size+" ### ");
@@ -128,6 +132,10 @@ namespace net.cape.legoelves
 		}
 
 		public void ReloadScene() {
+			if (_isChangingScene) {
+				return;
+			}
+
 			// force reloads even when the target is the current scene, which SceneShift otherwise
 			// skips.
 			StartCoroutine(SceneShift(CurrentSceneName, force: true));

@@ -290,6 +290,10 @@ namespace net.cape.legoelves.view.endgamesequence
 
       yield return null;
 
+      TweenAlpha.Begin(_charButtonContainer.gameObject, _buttonAlphaSpeed, 1);
+
+      yield return null;
+
       if (hasNewSecrets)
       {
         _unlockedIndicator.SetActive(true);
@@ -310,7 +314,8 @@ namespace net.cape.legoelves.view.endgamesequence
 
     private IEnumerator ReplayGame()
     {
-      // Stops the map and character buttons from acting during the fade-out.
+      // Stops the buttons, this one too, from acting during the fade-out.
+      _replayButton.collider.enabled = false;
       _mapButton.collider.enabled = false;
       _charButton.collider.enabled = false;
       TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.7f, 0f);

@@ -44,6 +44,11 @@ namespace net.cape.legoelves.view.hiddenobject {
 		public void ShowElf(GameCharacters.NAME elfName){
 			isShowing = true;
 
+			// The character shown before goes, so only the new one is on.
+			if (_currentCharacter != null) {
+				_currentCharacter.SetActive(false);
+			}
+
 			// Matches the GameObject name to the enum name ignoring case, so renaming either one
 			// breaks the lookup and leaves this null.
 			_currentCharacter = _characters.Where(c => c.name.ToLower() == elfName.ToString().ToLower()).FirstOrDefault();

@@ -83,7 +83,9 @@ namespace net.cape.legoelves.view.hiddenobject {
 				// a baseline and produces no delta.
 				if (lastDistance > 0f) {
 					deltaDistance = pinchDistance - lastDistance;
-				} 
+				} else {
+					deltaDistance = 0f;
+				}
 
 				lastDistance = pinchDistance;
 				// Switching from one finger to two clears the drag baseline, so the drag delta
@@ -95,6 +97,8 @@ namespace net.cape.legoelves.view.hiddenobject {
 					// A one-finger drag uses only vertical movement; for example moving from y 300
 					// to y 340 gives a delta of 40.
 					deltaDistance = positions[0].y - lastPosition.y;
+				} else {
+					deltaDistance = 0f;
 				}
 
 				lastPosition = positions[0];
