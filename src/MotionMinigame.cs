@@ -265,7 +265,7 @@ public class MotionMinigame : MonoBehaviour
         {
 			Vector3 mousePosition = Input.mousePosition;
 			mousePosition.z = 5f;
-            Vector2 point = (Vector2)trailCamera.ScreenToWorldPoint(mousePosition);
+            Vector2 point = trailCamera.ScreenToWorldPoint(mousePosition);
 
             Collider2D[] points = Physics2D.OverlapPointAll(point);
             if (points.Length > 0)

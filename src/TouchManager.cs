@@ -135,15 +135,13 @@ public class TouchManager : MonoBehaviour
 			}
 		}
 		
-		// This is the same list, not a copy, so removing inside the loop needs i to step back.
-		List<TouchData> tempTouches = _touches;
-		
-		for (int i=0; i<tempTouches.Count; i++)
+		// Removing inside the loop needs i to step back.
+		for (int i=0; i<_touches.Count; i++)
 		{
-			if( tempTouches[i].UtilTouch.GetUp() == true )
+			if( _touches[i].UtilTouch.GetUp() == true )
 			{
-				EndTouch( tempTouches[i] );
-				tempTouches.Remove( tempTouches[i] );
+				EndTouch( _touches[i] );
+				_touches.Remove( _touches[i] );
 				i--;
 			}
 		}

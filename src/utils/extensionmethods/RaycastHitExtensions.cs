@@ -80,8 +80,8 @@ namespace utils.extensionmethods
 						    Texture2D tex = (Texture2D) renderer.material.mainTexture;
 					        // For example, uv (0.25, 0.5) on a 256x128 texture gives pixel (64,
 					        // 64).
-					        textcoord.x *= (float)tex.width;
-					        textcoord.y *= (float)tex.height;
+					        textcoord.x *= tex.width;
+					        textcoord.y *= tex.height;
 
 							// Alpha of 0.5 or more keeps the hit.
 							addToResults = tex.GetPixel((int)textcoord.x,(int)textcoord.y).a >= 0.5f;

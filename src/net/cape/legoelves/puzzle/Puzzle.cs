@@ -68,7 +68,6 @@ namespace net.cape.legoelves.puzzle {
 		IEnumerator DoAnimOn(GameObject go, float delay)
 		{
 			yield return new WaitForSeconds(delay);
-			Vector3 startPos = go.transform.localPosition;
 			TweenAlpha tweenAlpha = TweenAlpha.Begin<TweenAlpha>(go, 0.5f);
 			tweenAlpha.from = 0;
 			tweenAlpha.to = 1.0f;

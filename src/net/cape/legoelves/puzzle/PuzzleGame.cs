@@ -47,7 +47,7 @@ public class PuzzleGame : SceneBase {
 
 	public void Start() {
 		background.alpha = 0;
-		float tempAlpha = _solutionButton.GetComponent<UIWidget>().alpha = 0; 
+		_solutionButton.GetComponent<UIWidget>().alpha = 0;
 		ShowPuzzle ();
 		
 		EventDelegate.Add(_solutionButton.onClick, HandleAutoSolveSolution);

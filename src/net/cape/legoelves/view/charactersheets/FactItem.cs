@@ -32,13 +32,13 @@ namespace net.cape.legoelves.view.charactersheets
 		private IEnumerator DoShowAsNewlyUnlocked() {
 			yield return new WaitForSeconds(2f);
 			
-			TweenColor tc = TweenColor.Begin(gameObject, 0.3f, Color.white);
+			TweenColor.Begin(gameObject, 0.3f, Color.white);
 			// from is set after Begin so the pop always starts at scale 1.
 			TweenScale tsIn = TweenScale.Begin(this.gameObject, 0.3f, new Vector3(1.5f, 1.5f, 0f)); tsIn.from = new Vector3(1f, 1f, 1f);
 			
 			yield return new WaitForSeconds(0.3f);
 			
-			TweenScale tsOut = TweenScale.Begin(this.gameObject, 0.3f, new Vector3(1f, 1f, 1f));
+			TweenScale.Begin(this.gameObject, 0.3f, new Vector3(1f, 1f, 1f));
 		}
 	}
 

@@ -318,7 +318,7 @@ namespace net.cape.legoelves.view.endgamesequence
       _replayButton.collider.enabled = false;
       _mapButton.collider.enabled = false;
       _charButton.collider.enabled = false;
-      TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.7f, 0f);
+      TweenAlpha.Begin(gameObject, 0.7f, 0f);
       if (SoundManager.instance.IsPlaying("music_menu_loop"))
       {
         AudioSource audioSrc = SoundManager.instance.GetAudioSource("music_menu_loop");

@@ -29,7 +29,7 @@ namespace net.cape.legoelves.view.establishingshot
     // Animate in
     public void Show()
     {
-      TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.7f, 1f);
+      TweenAlpha.Begin(gameObject, 0.7f, 1f);
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ namespace net.cape.legoelves.view.hiddenobject
     {
       // Dividing by screen height makes the pinch the same on every resolution; a full-height
       // pinch moves pos by 0.5, clamped to 0..1.
-      float deltaPropDist = _deltaDistance / (float)Screen.height;
+      float deltaPropDist = _deltaDistance / Screen.height;
 
       pos = Mathf.Clamp01(pos + deltaPropDist*ZOOM_SPEED);
     }

@@ -48,7 +48,7 @@ namespace net.cape.legoelves.view.hiddenobject
       _goTexture.renderer.material = new Material(_goTexture.renderer.material);
 
       // set texture
-      Texture _tex = (Texture)(Instantiate((Texture)Resources.Load(_textureResourceName)));
+      Texture _tex = (Texture)Instantiate(Resources.Load(_textureResourceName));
       _goTexture.renderer.material.mainTexture = _tex;
 
       _goTexture.renderer.material.SetColor("_Color", mainColor);
