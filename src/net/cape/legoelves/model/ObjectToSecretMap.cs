@@ -45,11 +45,11 @@ namespace net.cape.legoelves.model
 
 			// Each secret element must carry a "character" attribute, because the filter reads it
 			// on every element.
-			IEnumerable<XElement> moveSecretsByCharacter = _map.Descendants( "secret" ).Where( ( e ) => e.Attribute( "character" ).Value == characterName );
+			IEnumerable<XElement> secretsByCharacter = _map.Descendants( "secret" ).Where( ( e ) => e.Attribute( "character" ).Value == characterName );
 			
 			List<string> ret = new List<string>();
 
-			foreach ( XElement e in moveSecretsByCharacter )
+			foreach ( XElement e in secretsByCharacter )
 			{
 				string objectId = e.Attribute( "objectId" ).Value;
 				// An item counts as found only by an exact string match on objectId.
@@ -115,11 +115,11 @@ namespace net.cape.legoelves.model
 		{
 			// Unlike SecretsNotFound, this includes secrets already found. A character with no
 			// secrets gives an empty list.
-			IEnumerable<XElement> moveSecretsByCharacter = _map.Descendants( "secret" ).Where( ( e ) => e.Attribute( "character" ).Value == characterName );
+			IEnumerable<XElement> secretsByCharacter = _map.Descendants( "secret" ).Where( ( e ) => e.Attribute( "character" ).Value == characterName );
 			
 			List<string> ret = new List<string>();
 
-			foreach ( XElement e in moveSecretsByCharacter )
+			foreach ( XElement e in secretsByCharacter )
 			{
 				ret.Add( e.Attribute( "objectId" ).Value );
 				

@@ -97,10 +97,10 @@ namespace net.cape.legoelves.model
             // The key is the enum name, plus the level when level > 0. For example, GOLDEN_BRICKS
             // with level 3 reads "GOLDEN_BRICKS3", while level 0 or -1 reads plain
             // "GOLDEN_BRICKS".
-            var completedLevels = PlayerPrefs.GetString(key.ToString() + (level > 0 ? level + "" : ""));
+            var storedValues = PlayerPrefs.GetString(key.ToString() + (level > 0 ? level + "" : ""));
             // A missing key returns an empty string, and RemoveEmptyEntries turns that into an
             // empty array instead of one blank entry.
-            return completedLevels.Split(new []{_entryDilimiter}, System.StringSplitOptions.RemoveEmptyEntries);
+            return storedValues.Split(new []{_entryDilimiter}, System.StringSplitOptions.RemoveEmptyEntries);
         }
         
         public void AddValue(Keys key, int level, string value)
@@ -154,8 +154,8 @@ namespace net.cape.legoelves.model
             // level overload.
             if (!IsValidMethodForInput(key))
                 return null;
-            var completedLevels = PlayerPrefs.GetString(key.ToString());
-            return completedLevels.Split(new[] {_entryDilimiter}, System.StringSplitOptions.RemoveEmptyEntries);
+            var storedValues = PlayerPrefs.GetString(key.ToString());
+            return storedValues.Split(new[] {_entryDilimiter}, System.StringSplitOptions.RemoveEmptyEntries);
         }
 
         private bool IsValidMethodForInput(Keys key)

@@ -124,11 +124,11 @@ namespace net.cape.legoelves.view.endgamesequence
 
       string[] foundSecrets = p.GetValues(Persistence.Keys.SPECIAL_ITEMS_FOUND);
       ObjectToSecretMap map = new ObjectToSecretMap();
-      List<string> allObjectsFor = map.GetAllObjectIdsByCharacter(currentCharacter.ToString().ToLower());
+      List<string> allObjectsForCharacter = map.GetAllObjectIdsByCharacter(currentCharacter.ToString().ToLower());
       string[] allUnlocked = p.GetValues(Persistence.Keys.UNLOCKED);
       // Counts this character's secret objects that were found; hasNewSecrets turns on if any
       // found object also appears inside an unlocked entry.
-      foreach (string secretObj in allObjectsFor)
+      foreach (string secretObj in allObjectsForCharacter)
       {
         if (foundSecrets.Contains(secretObj))
         {

@@ -35,9 +35,9 @@ namespace net.cape.legoelves.view.hiddenobject
 
     public void Init(string _textureResourceName, float _hintCamPos, Color mainColor, Color emmisionColor, float _scale)
     {
-      string[] temp = _textureResourceName.Split(new string[] { "/" }, System.StringSplitOptions.None);
+      string[] pathSegments = _textureResourceName.Split(new string[] { "/" }, System.StringSplitOptions.None);
       // The id is the last path segment; e.g. "items/lvl1/cup" gives "cup".
-      id = temp[temp.Length - 1];
+      id = pathSegments[pathSegments.Length - 1];
 
       texturePath = _textureResourceName;
       hintCamPos = _hintCamPos;

@@ -31,7 +31,7 @@ namespace net.cape.legoelves.view.hiddenobject
 
 		private string RESOURCES_SUBFOLDER = "hiddenobjectgame/";
 		private int NB_ITEMS_TO_FIND = 10;
-		private int MAX_ITEMS_IN_NONVENTORY = 5;
+		private int MAX_ITEMS_IN_INVENTORY = 5;
 
 		private bool introDone;
 		private bool showingExit;
@@ -130,8 +130,8 @@ namespace net.cape.legoelves.view.hiddenobject
 			foreach(string l in lines)
 			{
 				if(l.Contains(path + prefix)){
-					string[] splittedL = l.Split(new string[]{"/"}, StringSplitOptions.None);
-					string fileName = splittedL[splittedL.Length-1];
+					string[] pathParts = l.Split(new string[]{"/"}, StringSplitOptions.None);
+					string fileName = pathParts[pathParts.Length-1];
 					string resourcePath = path + fileName.Split(new string[]{"."}, StringSplitOptions.None)[0];
 					string key = fileName.Split(new string[]{"_"}, StringSplitOptions.None)[1];
 					if(!resourcesForLevel.ContainsKey(key)){
@@ -152,20 +152,20 @@ namespace net.cape.legoelves.view.hiddenobject
 				while(itemPositions[key].Count>0)
 				{
 					int rndPosId = UnityEngine.Random.Range(0, itemPositions[key].Count);
-					GameObject posTransf = itemPositions[key][rndPosId];
+					GameObject positionDummy = itemPositions[key][rndPosId];
 					itemPositions[key].RemoveAt(rndPosId);
 
 					if(resourcesForLevel.ContainsKey(key) && resourcesForLevel[key].Count>groupHiddenItemId){
 
 						//add object to pool
 						GameObject go = (GameObject)Instantiate(Resources.Load( RESOURCES_SUBFOLDER + "Item"));
-						go.transform.parent = posTransf.transform;
+						go.transform.parent = positionDummy.transform;
 						go.transform.localPosition = Vector3.zero;
 
 						//object's game logic
 						HiddenItem hi = go.AddComponent<HiddenItem>();
 						hiddenItemsPool.Add(hi);
-						HiddenItemSettings his = posTransf.GetComponent<HiddenItemSettings>();
+						HiddenItemSettings his = positionDummy.GetComponent<HiddenItemSettings>();
 						Color mainColor;
 						Color emmesiveColor;
 						if(his!=null){
@@ -177,7 +177,7 @@ namespace net.cape.legoelves.view.hiddenobject
 						}
 
 						//get desired tweenfactor
-						string itemId = posTransf.name.Split(new string[]{"_"}, StringSplitOptions.None)[2];
+						string itemId = positionDummy.name.Split(new string[]{"_"}, StringSplitOptions.None)[2];
 						string itemFactor = itemId.Split(new string[]{" "}, StringSplitOptions.None)[0];
 						// For example, a part [2] of "t150 copy" gives "t150", and 150 / 100 gives
 						// a tween time of 1.5. The first character is skipped and the rest must
@@ -317,7 +317,7 @@ namespace net.cape.legoelves.view.hiddenobject
 			}
 
 			//add items to statusbar
-			for(int i=0; i<MAX_ITEMS_IN_NONVENTORY; i++)
+			for(int i=0; i<MAX_ITEMS_IN_INVENTORY; i++)
 			{
 				yield return new WaitForSeconds(.10f);
 				statusbar.SetItemHolderTexture(i, itemsToFind[i].texturePath );
@@ -341,7 +341,7 @@ namespace net.cape.legoelves.view.hiddenobject
 			if(searchAllowed)
 			{
 				// Only the items currently shown in the statusbar can be found by pressing them.
-				for(int i=0; i<Mathf.Min(itemsToFind.Count, MAX_ITEMS_IN_NONVENTORY); i++)
+				for(int i=0; i<Mathf.Min(itemsToFind.Count, MAX_ITEMS_IN_INVENTORY); i++)
 				{
 					if(itemsToFind[i].id == _id){
 						StartCoroutine(ValidateItemPress(itemsToFind[i]));
@@ -384,10 +384,10 @@ namespace net.cape.legoelves.view.hiddenobject
 			yield return new WaitForSeconds(1.4f);
 
 			//move in new items
-			if(itemsToFind.Count>MAX_ITEMS_IN_NONVENTORY){
-				statusbar.SetItemHolderTexture(_statusbarHolderId, itemsToFind[MAX_ITEMS_IN_NONVENTORY].texturePath);
+			if(itemsToFind.Count>MAX_ITEMS_IN_INVENTORY){
+				statusbar.SetItemHolderTexture(_statusbarHolderId, itemsToFind[MAX_ITEMS_IN_INVENTORY].texturePath);
 				statusbar.StartItemAddedAnim(_statusbarHolderId);
-				itemsToFind[MAX_ITEMS_IN_NONVENTORY].statusbarItemHolderId = _statusbarHolderId;
+				itemsToFind[MAX_ITEMS_IN_INVENTORY].statusbarItemHolderId = _statusbarHolderId;
 			} else {
 				statusbar.HideItemHolderTexture(_statusbarHolderId);
 			}
@@ -543,7 +543,7 @@ namespace net.cape.legoelves.view.hiddenobject
 			// example during the intro or a camera move.
 			if(!isHinting && searchAllowed){
 				int nextItemIndex = -1;
-				for(int i=0; i<Mathf.Min(itemsToFind.Count, MAX_ITEMS_IN_NONVENTORY); i++)
+				for(int i=0; i<Mathf.Min(itemsToFind.Count, MAX_ITEMS_IN_INVENTORY); i++)
 				{
 					if(!itemsToFind[i].found){
 						nextItemIndex = i;

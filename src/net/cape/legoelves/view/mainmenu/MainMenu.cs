@@ -117,14 +117,14 @@ namespace net.cape.legoelves.view.mainmenu{
 		/// </summary>
 		private void MarkButtonsForFactUnlocked() {
 			string[] keys = Persistence.Instance().GetValues(Persistence.Keys.UNLOCKED);
-			ObjectToSecretMap objToScrt = new ObjectToSecretMap();
+			ObjectToSecretMap secretMap = new ObjectToSecretMap();
 
 			foreach(string key in keys) {
-				ObjectSecret objScrt = objToScrt.UnlocksSecret(key);
+				ObjectSecret secret = secretMap.UnlocksSecret(key);
 
-				if(objScrt != null) {
+				if(secret != null) {
 					CharacterSelectionButton button = _characterButtons
-						.Where(btn => btn.Character.ToString().ToLower() == objScrt.CharacterName.ToLower())
+						.Where(btn => btn.Character.ToString().ToLower() == secret.CharacterName.ToLower())
 						.FirstOrDefault();
 
 					if(button != null) {
