@@ -20,7 +20,7 @@ public class EndAndCharacterTests : GameTest
 
     static string Text(string label) { return Go(label).GetComponent<UILabel>().text; }
 
-    [Fact] // Job 15
+    [Fact]
     public void LevelEndPlaysTheFilmRecordsTheLevelCountsUpAndReplays()
     {
         Save.AddValue(K.GOLDEN_BRICKS, 1, "Golden0");
@@ -63,7 +63,7 @@ public class EndAndCharacterTests : GameTest
         return Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name.StartsWith("MagicEffect")).Select(p => p.transform.position).ToArray();
     }
 
-    [Fact] // Job 16
+    [Fact]
     public void CharacterPageOpensFoundFactsTogglesTheirPopupRunsTheTrailAndContinuesToTheMenu()
     {
         Save.AddValue(K.SPECIAL_ITEMS_FOUND, "SP_acorn_1"); // Farran's first fact

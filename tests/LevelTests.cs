@@ -24,7 +24,7 @@ public class LevelTests : GameTest
     static List<HiddenItem> ToFind(HiddenObjectGame game) { return Field<List<HiddenItem>>(game, "itemsToFind"); }
     static int InStatusbar() { return Enumerable.Range(0, 5).Count(i => Go("ItemHolder" + i).transform.FindChild("Item").gameObject.activeSelf); }
 
-    [Fact] // Job 10
+    [Fact]
     public void LevelHidesTenItemsWithOneSecretAndEndsWithThePuzzle()
     {
         List<HiddenItem> toFind = ToFind(Level(1));
@@ -48,7 +48,7 @@ public class LevelTests : GameTest
         Assert.False(Save.IsNewUser);
     }
 
-    [Fact] // Job 11
+    [Fact]
     public void DragAndPinchMoveTheCameraAlongTheArenaAndTheAmbienceFollows()
     {
         Level(1);

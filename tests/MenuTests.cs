@@ -10,7 +10,7 @@ public class MenuTests : GameTest
 {
     static bool Glows(string elf) { return Go(elf).transform.FindChild("UnlockedIndicator").gameObject.activeSelf; }
 
-    [Fact] // Job 6
+    [Fact]
     public void MainMenuGlowsForUnlockedSecretsFadesMusicInAndPlayLeadsToTheIntro()
     {
         Save.AddValue(K.UNLOCKED, "SP_acorn_1"); // a secret of Farran's
@@ -47,7 +47,7 @@ public class MenuTests : GameTest
         Assert.Equal(1, LogCount("OpenURL"));
     }
 
-    [Fact] // Job 7
+    [Fact]
     public void IntroPlaysTheFilmThenGoesToTheMap()
     {
         Open("IntroCutScene", 3f);
@@ -55,7 +55,7 @@ public class MenuTests : GameTest
         Assert.Equal("Map", Application.loadedLevelName);
     }
 
-    [Fact] // Job 8
+    [Fact]
     public void MapOpensTheFirstLevelAndKeepsTheNextLocked()
     {
         Open("Map");
@@ -82,7 +82,7 @@ public class MenuTests : GameTest
         Assert.Equal(Config.Levels.LEVEL_3, EstablishingShot.LEVEL);
     }
 
-    [Fact] // Job 9
+    [Fact]
     public void LevelIntroShowsTheElfAndTutorialFadesTheMenuMusicThenLoadsTheLevel()
     {
         Open("MainMenu");

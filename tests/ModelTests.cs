@@ -6,7 +6,7 @@ using K = net.cape.legoelves.model.Persistence.Keys;
 
 public class ModelTests : GameTest
 {
-    [Fact] // Job 5
+    [Fact]
     public void SiteMapGivesTheFlowAliasesAndOptionsFlags()
     {
         SiteMap map = new GameObject("Map").AddComponent<SiteMap>();
@@ -23,7 +23,7 @@ public class ModelTests : GameTest
         Assert.ThrowsAny<System.Exception>(() => map.GetNextSceneName("Nowhere"));
     }
 
-    [Fact] // Job 19
+    [Fact]
     public void SaveDataKeepsLevelListsApartAndSurvivesARestart()
     {
         Assert.True(Save.IsNewUser);
@@ -83,7 +83,7 @@ public class ModelTests : GameTest
         Assert.False(Save.EffectsEnabled);
     }
 
-    [Fact] // Job 20
+    [Fact]
     public void SecretMapGivesSecretsPerElfAndWhatAnObjectUnlocks()
     {
         ObjectToSecretMap map = new ObjectToSecretMap();

@@ -31,7 +31,7 @@ public class PuzzleAndGestureTests : GameTest
         return s.x.ToString(CultureInfo.InvariantCulture) + "," + s.y.ToString(CultureInfo.InvariantCulture);
     }
 
-    [Fact] // Job 12
+    [Fact]
     public void BricksDraggedToTheirPlacesCompleteThePuzzleThenGestureLogoAndLevelEnd()
     {
         Puzzle puzzle = StartPuzzle(Config.Levels.LEVEL_1);
@@ -74,7 +74,7 @@ public class PuzzleAndGestureTests : GameTest
         Assert.False(Go("SolutionButton") != null);
     }
 
-    [Fact] // Job 13
+    [Fact]
     public void GestureCountsTracedPointsDrainsOnReleaseHelpsWhenIdleAndPlaysItsOutro()
     {
         StartPuzzle(Config.Levels.LEVEL_1);
@@ -99,7 +99,7 @@ public class PuzzleAndGestureTests : GameTest
         Assert.True(g.AnimOutComplete);
     }
 
-    [Fact] // Job 14
+    [Fact]
     public void TrailFollowsTheHeldPointerFadesAfterReleaseAndDrawsHintsAndPaths()
     {
         StartPuzzle(Config.Levels.LEVEL_2); // Farran's level: the nature trail

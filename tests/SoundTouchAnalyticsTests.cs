@@ -18,7 +18,7 @@ public class SoundTouchAnalyticsTests : GameTest
         return s;
     }
 
-    [Fact] // Job 17
+    [Fact]
     public void SoundsComeFromTheSceneContainerPlayLoopStopAndFollowTheirCategory()
     {
         Open("Map");
@@ -105,7 +105,7 @@ public class SoundTouchAnalyticsTests : GameTest
         Assert.Single(Sound.GetAudioSources("beep"));
     }
 
-    [Fact] // Job 18
+    [Fact]
     public void SoundTestScreenPlaysEachClipAndSwitchesScenes()
     {
         Application.LoadLevel("tmpSoundTest1");
@@ -144,7 +144,7 @@ public class SoundTouchAnalyticsTests : GameTest
         return log;
     }
 
-    [Fact] // Job 21
+    [Fact]
     public void TouchManagerPressesFollowsAndReleasesTouchables()
     {
         List<string> log = TouchScene(out TouchManager tm, out Touchable front);
@@ -194,7 +194,7 @@ public class SoundTouchAnalyticsTests : GameTest
         Assert.Equal("", Press());
     }
 
-    [Fact] // Job 22
+    [Fact]
     public void AnalyticsSessionsAndEventsGoThroughFlurry()
     {
         STFAnalytics.StartSession("KEY");

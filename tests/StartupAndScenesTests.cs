@@ -9,7 +9,7 @@ using net.mivonor;
 
 public class StartupAndScenesTests : GameTest
 {
-    [Theory] // Job 1
+    [Theory]
     [InlineData(true, "IntroCutScene")]
     [InlineData(false, "MainMenu")]
     public void LoaderGoesToTheIntroForANewUserAndToTheMenuForAReturningOne(bool newUser, string first)
@@ -38,7 +38,7 @@ public class StartupAndScenesTests : GameTest
         Directory.Delete(folder, true);
     }
 
-    [Fact] // Job 2
+    [Fact]
     public void MainCoversChangesRecordsHistoryShowsOptionsAndStartsAfterTheFade()
     {
         Open("IntroCutScene", 1.2f);
@@ -73,7 +73,7 @@ public class StartupAndScenesTests : GameTest
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
-    [Fact] // Job 3
+    [Fact]
     public void FirstLaunchSavesAKnownLanguageAndAppliesTheSoundSwitches()
     {
         Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", "Dutch"); // not in Localization.csv
@@ -86,7 +86,7 @@ public class StartupAndScenesTests : GameTest
         Assert.Equal(1f, VolumeController.instance.GetCategoryVolume("effect"));
     }
 
-    [Fact] // Job 4
+    [Fact]
     public void OptionsOpenOverTheSceneBlockItsTouchAndSwitchTheSoundAtOnce()
     {
         Open("MainMenu", 3f);
